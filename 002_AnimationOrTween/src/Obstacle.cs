@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Obstacle : MonoBehaviour
+{
+
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class PhyshicsMovement : MonoBehaviour
+{
+    private const float MAX_STEER_ANG = 200.0f;
+    private const float STEER_ADJUSTMENT_FACTOR = 0.05f;
+    private const float DEFAULT_BRAKE_TORQUE = 10.0f;
+
+    Rigidbody myRigidBody;
+    
+
+
+    // Public accesible variables in Unity inspector
+    public float speed = 50000.0f;
+    public float steeringSpeed = 0.00001f;
+
+    void Start()
+    {
+        myRigidBody = GetComponent<Rigidbody>();
+    }
+
+    void Update()
+    {
+        if (GameManager.Instance.accelerating)
+        {
+            myRigidBody.AddForce(speed * Vector3.forward);
+        }
+
+        if (rigidbody.velocity.magnitude > 1)
+        {
+            float sign = Mathf.Sign(GameManager.Instance.acumWheelRotation);
+            float rot = Mathf.Abs(GameManager.Instance.acumWheelRotation);
+            float steer = (-1 * sign * Mathf.Clamp(rot, 0, MAX_STEER_ANG) * steeringSpeed * rigidbody.velocity.magnitude);
+            transform.RotateAround(Vector3.up, steer);
+        }
+    }
+
+    public void PressBrake()
+    {
+        myRigidBody.velocity = Vector3.zero;
+    }
+}
