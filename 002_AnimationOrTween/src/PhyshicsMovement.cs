@@ -28,8 +28,8 @@ public class PhyshicsMovement : MonoBehaviour
 
         if (rigidbody.velocity.magnitude > 1)
         {
-            float sign = Mathf.Sign(GameManager.Instance.acumWheelRotation);
-            float rot = Mathf.Abs(GameManager.Instance.acumWheelRotation);
+            float sign = Mathf.Sign(GameManager.Instance.steer);
+            float rot = Mathf.Abs(GameManager.Instance.steer);
             float steer = (-1 * sign * Mathf.Clamp(rot, 0, MAX_STEER_ANG) * steeringSpeed * rigidbody.velocity.magnitude);
             transform.RotateAround(Vector3.up, steer);
         }

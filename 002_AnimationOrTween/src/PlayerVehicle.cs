@@ -558,16 +558,16 @@ public class PlayerVehicle : MonoBehaviour
             FrontLeftWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel0);
             FrontRightWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel1);
                 
-            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel0 * 0.5f;
-            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel1 * 0.5f;
+            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel2 * 0.5f;
+            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel3 * 0.5f;
         }
         else
         {
             FrontLeftWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel0) * 0.5f;
             FrontRightWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel1) * 0.5f;
                 
-            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel0 * 0.5f;
-            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel1 * 0.5f;
+            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel2 * 0.5f;
+            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel3 * 0.5f;
         }
 		        
 		// ----------------------------------
@@ -614,7 +614,7 @@ public class PlayerVehicle : MonoBehaviour
 		// ----------------------------------
 
 		wheelTransforms[0].parent.rotation = transform.rotation * Quaternion.AngleAxis(FrontLeftWheel.steerAngle,transform.up);
-        wheelTransforms[1].parent.rotation = transform.rotation * Quaternion.AngleAxis(FrontLeftWheel.steerAngle,transform.up);
+        wheelTransforms[1].parent.rotation = transform.rotation * Quaternion.AngleAxis(FrontRightWheel.steerAngle,transform.up);
         
         wheelTransforms[2].parent.rotation = transform.rotation * Quaternion.AngleAxis(Mathf.Clamp(BackLeftWheel.steerAngle,-120.0f,120.0f),transform.up);
         wheelTransforms[3].parent.rotation = transform.rotation * Quaternion.AngleAxis(Mathf.Clamp(BackRightWheel.steerAngle,-120.0f,120.0f),transform.up);

@@ -43,7 +43,7 @@ public class TipText : MonoBehaviour {
 							}
 						break;
 						case "steering":
-							if(timeSinceLevelLoad >= 3 && GameManager.Instance.acumWheelRotation != 0 || labels[i].alpha < 1){
+							if(timeSinceLevelLoad >= 3 && GameManager.Instance.steer != 0 || labels[i].alpha < 1){
 								hide(i);
 							}
 						break;
