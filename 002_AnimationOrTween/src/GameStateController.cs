@@ -24,3 +24,51 @@ public interface IGameState
     void    OnExit ();
     void    Update ();
 }
+
+/// <summary>
+/// Holds the state the game is in; a pushed state takes over from the current one.
+/// </summary>
+public class GameStateController
+{
+    private IGameState currentState;
+
+    public void PushState(IGameState state)
+    {
+        if (currentState != null)
+        {
+            currentState.OnExit();
+        }
+        currentState = state;
+        currentState.OnEnter();
+    }
+
+    public IGameState GetCurrentState()
+    {
+        return currentState;
+    }
+}
+
+/// <summary>
+/// One of the general states; the scripts tell them apart by which field of GameStates holds them.
+/// </summary>
+public class GameState : IGameState
+{
+    private int index;
+
+    public void Initialize(int index)
+    {
+        this.index = index;
+    }
+
+    public void OnEnter()
+    {
+    }
+
+    public void OnExit()
+    {
+    }
+
+    public void Update()
+    {
+    }
+}
