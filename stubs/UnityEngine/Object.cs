@@ -233,6 +233,18 @@ namespace UnityEngine
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject obj in Engine.objects)
+			{
+				if (obj.name == name && obj.activeInHierarchy)
+				{
+					return obj;
+				}
+			}
+			return null;
+		}
+
 		internal GameObject Copy(Transform parent, Dictionary<Object, Object> copies)
 		{
 			GameObject copy = new GameObject(name);
