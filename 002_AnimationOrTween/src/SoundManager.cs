@@ -12,7 +12,6 @@ public class SoundManager : Singleton<SoundManager>
 		musicSource = gameObject.AddComponent<AudioSource>();
 		musicSource.loop = true;
 		loopedSource = gameObject.AddComponent<AudioSource>();
-		loopedSource.loop = true;
 	}
 
 	AudioClip GetSound(string soundName)

@@ -295,11 +295,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return gameObject.transform; } }
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
+		public string tag { get { return gameObject.tag; } }
 
 		public override string name
 		{
