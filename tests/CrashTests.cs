@@ -37,14 +37,14 @@ public class CrashTests
 	}
 
 	[Fact]
-	public void CrashingCars_HeadOnHitPushesThePlayerBack()
+	public void CrashingCars_HeadOnHitGivesThePlayerTheOtherCarsSpeed()
 	{
 		PlayerVehicle car = Host.Car();
 		CarCrasher other = Traffic(180);
 		car.rigidbody.velocity = new Vector3(0, 0, 10);
 		Level.Run(0.04f);
 		Hit(car, other);
-		Assert.Equal(5f, car.rigidbody.velocity.z, 3);
+		Assert.Equal(15f, car.rigidbody.velocity.z, 3);
 	}
 
 	[Fact]

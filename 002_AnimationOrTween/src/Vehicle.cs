@@ -98,7 +98,7 @@ public class Vehicle : MonoBehaviour {
 			
 			carCrasher.Crash(this.rigidbody, lastVel + dotMultiplier * v);
 			
-			this.rigidbody.AddForce(v * Mathf.Clamp01(-Vector3.Dot(this.transform.forward, other.transform.forward)), ForceMode.VelocityChange);
+			this.rigidbody.AddForce(v * -Mathf.Clamp01(-Vector3.Dot(this.transform.forward, other.transform.forward)), ForceMode.VelocityChange);
 		}
 
 
