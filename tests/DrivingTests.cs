@@ -258,9 +258,10 @@ public class DrivingTests
 		Assert.Equal(0, GameManager.Instance.score);
 		Fly(car, 66, new Vector3(0, 0, 10));
 		Assert.Equal(350 + 26, GameManager.Instance.score);
+		Assert.Equal("ROLL (350p)\nAIR 1.32s. (26p)", label.text);
 		Fly(car, 66, new Vector3(0, 10, 0));
 		Assert.Equal(376 + 200 + 26, GameManager.Instance.score);
-		Assert.Equal("AIR 1.32s. (26p)", label.text);
+		Assert.Equal("SPIN (200p)\nAIR 1.32s. (26p)", label.text);
 	}
 
 	[Fact]
