@@ -105,6 +105,10 @@ public class GameFlowTests
 		Assert.Equal("2/2", show.label.text);
 		Assert.Equal(Color.green, show.label.color);
 		Assert.Equal(0f, show.arrow.alpha);
+		game.currentGoals = 0;
+		game.carsCrashed = 3;
+		Level.Run(Level.Step);
+		Assert.Equal("3/2", show.label.text);
 	}
 
 	[Fact]

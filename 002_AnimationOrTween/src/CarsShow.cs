@@ -13,9 +13,9 @@ public class CarsShow : MonoBehaviour {
 	int lastCheckpoint = -1;
 
 	void Update () {
-		if(lastCheckpoint != GameManager.Instance.currentGoals + 1){
+		// After the last goal there is no next one, and the last goal's count stays shown.
+		if(lastCheckpoint != GameManager.Instance.currentGoals + 1 && GameManager.Instance.goalAreas.Count > GameManager.Instance.currentGoals + 1){
 			lastCheckpoint = GameManager.Instance.currentGoals + 1;
-			// currentGoals + 1 must be a valid index into goalAreas.
 			Transform ins =  GameManager.Instance.goalAreas[GameManager.Instance.currentGoals+1];
 			goalCtrl = ins.gameObject.GetComponent<GoalArea>();
 			if(goalCtrl.carCrashesRequired > 0){
