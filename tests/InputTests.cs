@@ -88,6 +88,12 @@ public class InputTests
 		Input.SetAxis("Horizontal", -0.7f);
 		Frames(1);
 		Assert.Equal(-0.7f, manager.GetAxis("Steer"));
+		Input.SetAxis("Horizontal", 0);
+		Input.SetKey("d", false);
+		steer.joyNegative = "Fire1";
+		Input.SetButton("Fire1", true);
+		Frames(1);
+		Assert.Equal(-0.74f, manager.GetAxis("Steer"), 3);
 	}
 
 	[Fact]

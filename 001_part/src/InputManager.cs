@@ -113,11 +113,11 @@ public class InputManager : UnityEngine.MonoBehaviour
             keys--;
         }
 
-        if (input.joyPositive != string.Empty && UnityEngine.Input.GetKey(input.joyPositive))
+        if (input.joyPositive != string.Empty && UnityEngine.Input.GetButton(input.joyPositive))
         {
             keys++;
         }
-        if (input.joyNegative != string.Empty && UnityEngine.Input.GetKey(input.joyNegative))
+        if (input.joyNegative != string.Empty && UnityEngine.Input.GetButton(input.joyNegative))
         {
             keys--;
         }

@@ -123,9 +123,11 @@ namespace UnityEngine
 		public static float timeScale = 1;
 	}
 
-	// Keys and buttons share names; the host sets what is held and the axes' readings.
+	// The host sets the keys and the input settings' buttons that are held, and the axes' readings. A
+	// button's name is no key's: GetKey throws for it.
 	public static class Input
 	{
+		private static HashSet<string> buttons = new HashSet<string>();
 		private static HashSet<string> held = new HashSet<string>();
 		private static HashSet<string> heldBefore = new HashSet<string>();
 		private static HashSet<string> down = new HashSet<string>();
@@ -145,11 +147,25 @@ namespace UnityEngine
 			}
 		}
 
+		public static void SetButton(string buttonName, bool isHeld)
+		{
+			buttons.Add(buttonName);
+			SetKey(buttonName, isHeld);
+		}
+
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
-		public static bool GetKey(string name) { return held.Contains(name); }
+		public static bool GetKey(string name)
+		{
+			if (buttons.Contains(name))
+			{
+				throw new System.ArgumentException("Input Key named: " + name + " is unknown");
+			}
+			return held.Contains(name);
+		}
+
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
-		public static bool GetButton(string buttonName) { return GetKey(buttonName); }
+		public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return GetKeyDown(buttonName); }
 
 		public static float GetAxis(string axisName)
@@ -168,6 +184,7 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
+			buttons.Clear();
 			held.Clear();
 			heldBefore.Clear();
 			down.Clear();
