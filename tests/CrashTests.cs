@@ -76,13 +76,13 @@ public class CrashTests
 		Collider press = Host.Body();
 		press.rigidbody.mass = 1000;
 		CarFlatter flatter = new GameObject("Flat car").AddComponent<CarFlatter>();
-		flatter.flatScale = new Vector3(1, 0.2f, 1);
+		flatter.flatScale = new Vector3(1, 0, 1);
 		for (int i = 0; i < 100; i++)
 		{
 			flatter.gameObject.SendMessage("OnCollisionStay", new Collision(press, new Vector3(0, 0.5f, 0)));
 			Engine.Frame(Level.Step);
 		}
-		Assert.Equal(new Vector3(1, 0.2f, 1), flatter.transform.localScale);
+		Assert.Equal(new Vector3(1, 0, 1), flatter.transform.localScale);
 		Assert.Equal(1, GameManager.Instance.carsCrashed);
 	}
 

@@ -45,7 +45,7 @@ public class CarFlatter : MonoBehaviour
     {
         if (flatAmount > 0)
         {
-            transform.localScale -= Vector3.Normalize(flatScale) * flatAmount;
+            transform.localScale -= Vector3.Normalize(Vector3.one - flatScale) * flatAmount;
 
             Vector3 newScale = transform.localScale;
             newScale.x = Mathf.Clamp(newScale.x, flatScale.x, 1);
