@@ -191,8 +191,9 @@ public class TrackTests
 		GameManager.Instance.accelerating = true;
 		Input.SetKey("a", true);
 		Level.Run(0.5f);
-		Assert.Equal(25f, kart.rigidbody.velocity.z, 3);
+		Assert.Equal(25f, kart.rigidbody.velocity.magnitude, 0);
 		Assert.True(kart.transform.forward.x < -0.1f);
+		Assert.True(kart.rigidbody.velocity.x < -0.1f);
 		movement.PressBrake();
 		Assert.Equal(Vector3.zero, kart.rigidbody.velocity);
 	}

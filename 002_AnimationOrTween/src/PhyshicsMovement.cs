@@ -23,7 +23,8 @@ public class PhyshicsMovement : MonoBehaviour
     {
         if (GameManager.Instance.accelerating)
         {
-            myRigidBody.AddForce(speed * Vector3.forward);
+            // the frame's share of the push, along the car's heading, so the thrust doesn't grow with the frame rate
+            myRigidBody.AddForce(speed * Time.deltaTime * transform.forward, ForceMode.Impulse);
         }
 
         if (rigidbody.velocity.magnitude > 1)
