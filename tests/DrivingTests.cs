@@ -116,6 +116,7 @@ public class DrivingTests
 		Level.Run(0.04f);
 		goal.gameObject.SendMessage("OnTriggerEnter", car.collider);
 		car.transform.position = new Vector3(0, 1, 60);
+		car.CheckpointSave(car.transform.position, Quaternion.identity);
 		car.rigidbody.velocity = Vector3.zero;
 		Level.Run(1.1f);
 		Assert.Equal(new Vector3(0, 3, 40), car.transform.position);

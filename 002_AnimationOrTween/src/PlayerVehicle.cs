@@ -80,6 +80,8 @@ public class PlayerVehicle : MonoBehaviour
 	
 	public void CheckpointSave (Vector3 point,Quaternion rot)
 	{
+        lastSavePoint = savePoint;
+        lastSaveRot = saveRot;
         savePoint = point;
         saveRot = rot;
 	}  
