@@ -114,6 +114,7 @@ public class PlayerVehicle : MonoBehaviour
 		
 		soundTimer = LOOP_SOUND_TIME;
         playingSound = false;
+        audioSource = GetComponent<AudioSource>();
 			
 		// show a fancy camera animation at start lol thanks God it's that easy
 		Camera.mainCamera.GetComponent<SmoothFollow>().offset.y = startCameraHeight;
