@@ -130,8 +130,8 @@ public class PlayerVehicle : MonoBehaviour
 		saveRot = lastSaveRot = this.transform.rotation; 
               
         // reset secret goal list
-        Singleton<GameManager>.Instance.currentGoals = -1;
-        Singleton<GameManager>.Instance.goalAreas.Clear();	
+        GameManager.Instance.currentGoals = -1;
+        GameManager.Instance.goalAreas.Clear();	
 	}  
   		
 	private void Update ()
@@ -139,7 +139,7 @@ public class PlayerVehicle : MonoBehaviour
     	// emulate a little sudden height change after start
 		Camera.mainCamera.GetComponent<SmoothFollow>().offset.y = Mathf.MoveTowards(Camera.mainCamera.GetComponent<SmoothFollow>().offset.y,idealCameraHeight,Time.deltaTime * 10.0f);		
 
-		if (Singleton<GameManager>.Instance.stateManager.GetCurrentState() == Singleton<GameManager>.Instance.gameStates.actionPhase)
+		if (GameManager.Instance.stateManager.GetCurrentState() == GameManager.Instance.gameStates.actionPhase)
 		{
 			// check controls
 			ControlVehicle();
@@ -163,7 +163,7 @@ public class PlayerVehicle : MonoBehaviour
 				if (lastWheelie)
 				{
 					lastWheelie = false;
-					Singleton<GameManager>.Instance.wheelieRecharge = 5.0f;
+					GameManager.Instance.wheelieRecharge = 5.0f;
 					
 					scoreTexts.Add("WHEELIE " + Mathf.Round(lastWheelieTimer * 100.0f) / 100.0f + "s. (" + Mathf.RoundToInt(lastWheelieTimer * 40.0f) + ")",Mathf.RoundToInt(lastWheelieTimer * 40.0f));					
 				}
@@ -254,7 +254,7 @@ public class PlayerVehicle : MonoBehaviour
                 if (engineStarted == false)
                 {
                     SoundManager.Instance.PlaySound("sfx_engineStart",this.gameObject);                                     
-                    SoundManager.Instance.PlayMusic("engine_loop",Singleton<GameManager>.Instance.soundVolume);
+                    SoundManager.Instance.PlayMusic("engine_loop",GameManager.Instance.soundVolume);
 					engineStarted = true;
 				}
 				
@@ -444,7 +444,7 @@ public class PlayerVehicle : MonoBehaviour
 		
 		
         // wheelie
-        if (Singleton<GameManager>.Instance.wheelie && groundFlag >= 2)
+        if (GameManager.Instance.wheelie && groundFlag >= 2)
         {
         	float baseAdd = 60.0f * (1.0f - Mathf.Clamp01(rigidbody.velocity.magnitude / 180.0f));
         	
@@ -558,19 +558,19 @@ public class PlayerVehicle : MonoBehaviour
 		if (FrontLeftWheel.rpm >= 0.0f)
          {
             float rpmModifier = Mathf.Clamp(1.0f - Mathf.Clamp01(Mathf.Abs(FrontLeftWheel.rpm) / 800.0f),0.05f,1.0f);
-            FrontLeftWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel0);
-            FrontRightWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel1);
+            FrontLeftWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * rpmModifier * extraFrictionWheel0);
+            FrontRightWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * rpmModifier * extraFrictionWheel1);
                 
-            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel2 * 0.5f;
-            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * rpmModifier * extraFrictionWheel3 * 0.5f;
+            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * rpmModifier * extraFrictionWheel2 * 0.5f;
+            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * rpmModifier * extraFrictionWheel3 * 0.5f;
         }
         else
         {
-            FrontLeftWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel0) * 0.5f;
-            FrontRightWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel1) * 0.5f;
+            FrontLeftWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * extraFrictionWheel0) * 0.5f;
+            FrontRightWheel.steerAngle = -(STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * extraFrictionWheel1) * 0.5f;
                 
-            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel2 * 0.5f;
-            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * Singleton<GameManager>.Instance.steer * extraFrictionWheel3 * 0.5f;
+            BackLeftWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * extraFrictionWheel2 * 0.5f;
+            BackRightWheel.steerAngle = STEER_ADJUSTMENT_FACTOR * GameManager.Instance.steer * extraFrictionWheel3 * 0.5f;
         }
 		        
 		// ----------------------------------
@@ -636,7 +636,7 @@ public class PlayerVehicle : MonoBehaviour
         
 		soundTimer += Time.deltaTime;
         
-		if (Singleton<GameManager>.Instance.accelerating && !Singleton<GameManager>.Instance.wheelie)
+		if (GameManager.Instance.accelerating && !GameManager.Instance.wheelie)
 		{			
 			magnitudeTimerLeft = (lastMagnitudeTimer - Time.time);
 			
@@ -667,14 +667,14 @@ public class PlayerVehicle : MonoBehaviour
 			// dem crazy physics
 			Camera.mainCamera.GetComponent<SmoothFollow>().userRotationY = 0.0f;
 								
-			if (FrontLeftWheel.rpm > 20.0f && EffectManager.IsEffectPlaying(Singleton<GameManager>.Instance.prefabs.fxTrail,trailHolderRight) == false)
+			if (FrontLeftWheel.rpm > 20.0f && EffectManager.IsEffectPlaying(GameManager.Instance.prefabs.fxTrail,trailHolderRight) == false)
 			{				
-		    	EffectManager.PlayEffect(Singleton<GameManager>.Instance.prefabs.fxTrail,trailHolderRight,0.0f,false);      
+		    	EffectManager.PlayEffect(GameManager.Instance.prefabs.fxTrail,trailHolderRight,0.0f,false);      
 			}
 
 			rigidbody.AddForce(-transform.up * rigidbody.velocity.magnitude);
 			
-			if (Singleton<GameManager>.Instance.currentGear == 0)
+			if (GameManager.Instance.currentGear == 0)
 			{
 				if(FrontLeftWheel.rpm < 0.0f)
 				{
@@ -708,16 +708,16 @@ public class PlayerVehicle : MonoBehaviour
 				
 				if(FrontLeftWheel.rpm >= 0.0f)
 				{
-					if(Singleton<GameManager>.Instance.GetCurrentCameraIndex() == 3)
+					if(GameManager.Instance.GetCurrentCameraIndex() == 3)
 					{
-						Singleton<GameManager>.Instance.SetCurrentCameraIndex(0);
+						GameManager.Instance.SetCurrentCameraIndex(0);
 						
 						Camera.mainCamera.GetComponent<SmoothFollow>().target = vehicle.cameraTarget.transform;
 						Camera.mainCamera.transform.parent = null;
 					}
-					else if(Singleton<GameManager>.Instance.GetCurrentCameraIndex() == 4)
+					else if(GameManager.Instance.GetCurrentCameraIndex() == 4)
 					{
-						Singleton<GameManager>.Instance.SetCurrentCameraIndex(1);
+						GameManager.Instance.SetCurrentCameraIndex(1);
 						
 						Camera.mainCamera.GetComponent<SmoothFollow>().target = null;
 						Camera.mainCamera.transform.position = vehicle.cameraTransform2.position;
@@ -758,16 +758,16 @@ public class PlayerVehicle : MonoBehaviour
 
 				if(FrontLeftWheel.rpm < 0.0f)
 				{
-					if(Singleton<GameManager>.Instance.GetCurrentCameraIndex() == 0)
+					if(GameManager.Instance.GetCurrentCameraIndex() == 0)
 					{
-						Singleton<GameManager>.Instance.SetCurrentCameraIndex(3);
+						GameManager.Instance.SetCurrentCameraIndex(3);
 						
 						Camera.mainCamera.GetComponent<SmoothFollow>().target = vehicle.cameraTargetReverse.transform;
 						Camera.mainCamera.transform.parent = vehicle.transform;
 					}
-					else if(Singleton<GameManager>.Instance.GetCurrentCameraIndex() == 1)
+					else if(GameManager.Instance.GetCurrentCameraIndex() == 1)
 					{
-						Singleton<GameManager>.Instance.SetCurrentCameraIndex(4);
+						GameManager.Instance.SetCurrentCameraIndex(4);
 						
 						Camera.mainCamera.GetComponent<SmoothFollow>().target = vehicle.cameraTargetReverse.transform;
 						Camera.mainCamera.transform.parent = vehicle.transform;
@@ -787,7 +787,7 @@ public class PlayerVehicle : MonoBehaviour
 		}
         else
 		{
-            if (Singleton<GameManager>.Instance.wheelie == false)
+            if (GameManager.Instance.wheelie == false)
             {
 				if ((FrontLeftWheel.rpm > 0.0f && FrontLeftWheel.rpm < MinWheelRPMForSound) || (FrontLeftWheel.rpm < 0.0f && FrontLeftWheel.rpm > -MinWheelRPMForSound))
 				{            

@@ -13,7 +13,7 @@ public class triggerAiDrive : MonoBehaviour
 		if (!triggered) {
 			triggered = true;
 			foreach (WheelCollider col in aiWheel) {
-				switch (Singleton<GameManager>.Instance.currentLevelIndex) {
+				switch (GameManager.Instance.currentLevelIndex) {
 					case 10:
 									col.motorTorque = 80;
 									break;
