@@ -79,10 +79,9 @@ public class CarFlatter : MonoBehaviour
         {
             ySpeed = Mathf.Clamp(ySpeed, 1, 100);
 
-            Vector3 liveScale = transform.TransformDirection(transform.localScale);
-            Vector3 dotProduct = Vector3.Normalize(-dir);
+            Vector3 contactDirection = Vector3.Normalize(-dir);
 
-            float finalDot = Vector3.Dot(dotProduct, v);
+            float finalDot = Vector3.Dot(contactDirection, v);
             float flatPower = 0;
 
             if (finalDot >= 0.5f)
