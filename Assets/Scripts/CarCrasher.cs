@@ -8,9 +8,9 @@ public class CarCrasher : MonoBehaviour
     {
         if(!crashed)
         {   
-            PathFollowerBridge c = GetComponent<PathFollowerBridge> ();
-            if (c != null) {
-                c.StopFollow();
+            PathFollowerBridge pathFollower = GetComponent<PathFollowerBridge> ();
+            if (pathFollower != null) {
+                pathFollower.StopFollow();
             }
             crashed = true;
 

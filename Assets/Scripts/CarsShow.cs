@@ -16,8 +16,8 @@ public class CarsShow : MonoBehaviour {
 		// After the last goal there is no next one, and the last goal's count stays shown.
 		if(lastCheckpoint != GameManager.Instance.currentGoals + 1 && GameManager.Instance.goalAreas.Count > GameManager.Instance.currentGoals + 1){
 			lastCheckpoint = GameManager.Instance.currentGoals + 1;
-			Transform ins =  GameManager.Instance.goalAreas[GameManager.Instance.currentGoals+1];
-			goalCtrl = ins.gameObject.GetComponent<GoalArea>();
+			Transform goalArea =  GameManager.Instance.goalAreas[GameManager.Instance.currentGoals+1];
+			goalCtrl = goalArea.gameObject.GetComponent<GoalArea>();
 			if(goalCtrl.carCrashesRequired > 0){
 				label.enabled = true;
 				GetComponent<UISprite>().enabled = true;

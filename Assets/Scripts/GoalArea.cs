@@ -62,8 +62,8 @@ public class GoalArea : MonoBehaviour
 
                 if (Vector3.Dot(transform.up, Vector3.up) >= 0.5f)
                 {
-                    PlayerVehicle y = other.gameObject.GetComponent<PlayerVehicle>();
-                    y.CheckpointSave(transform.position, transform.rotation);
+                    PlayerVehicle playerVehicle = other.gameObject.GetComponent<PlayerVehicle>();
+                    playerVehicle.CheckpointSave(transform.position, transform.rotation);
                 }
 
                 if (audio != null) audio.Play();

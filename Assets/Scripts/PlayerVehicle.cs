@@ -48,7 +48,7 @@ public class PlayerVehicle : MonoBehaviour
 	private int soundGear = 0;
 	
 	private float brakePower = 0.0f;
-	private bool bakePressed = false;	
+	private bool brakePressed = false;	
 	private float lastAirTimer = 0.0f;
 	private bool lastAir = false;
 	private int groundFlag = 0;
@@ -146,10 +146,10 @@ public class PlayerVehicle : MonoBehaviour
 						
 			if (scoreTexts == null)
 			{
-				GameObject get = GameObject.FindGameObjectWithTag("SCORESHOW");
-				if (get != null)
+				GameObject scoreShowObject = GameObject.FindGameObjectWithTag("SCORESHOW");
+				if (scoreShowObject != null)
 				{
-		        	scoreTexts = get.GetComponent<ScoreShow>();
+		        	scoreTexts = scoreShowObject.GetComponent<ScoreShow>();
 				}
 			}
 			
@@ -269,7 +269,7 @@ public class PlayerVehicle : MonoBehaviour
             }
 		}
 		
-		if (bakePressed)
+		if (brakePressed)
 		{
 			this.Brake();
 		}
@@ -317,7 +317,7 @@ public class PlayerVehicle : MonoBehaviour
 		SoundManager.Instance.PlaySound("brakes",this.gameObject);
 		SoundManager.Instance.StopLoopedSound();
 		playingSound = false;
-		bakePressed = true;		
+		brakePressed = true;		
 	}
 	
 	private void Brake () 
@@ -400,7 +400,7 @@ public class PlayerVehicle : MonoBehaviour
 		BackRightWheel.brakeTorque = DEFAULT_BRAKE_TORQUE;
 		
 		brakePower = 0.0f;
-		bakePressed = false;
+		brakePressed = false;
 	}
 	
     public float GetRPM ()
@@ -576,10 +576,10 @@ public class PlayerVehicle : MonoBehaviour
 		// ----------------------------------
 		// | Shift the center of mass sideways by the suspension compression of each side |
 		// ----------------------------------		
-		float val0 = 1.0f;
-		float val1 = 1.0f;
-		float val2 = 1.0f;
-		float val3 = 1.0f;
+		float travel0 = 1.0f;
+		float travel1 = 1.0f;
+		float travel2 = 1.0f;
+		float travel3 = 1.0f;
 		
 		WheelHit wheelHit;
 		
@@ -587,28 +587,28 @@ public class PlayerVehicle : MonoBehaviour
 		if (grounded0)
 		{
 			Vector3 localPoint = FrontLeftWheel.transform.InverseTransformPoint(wheelHit.point);
-			val0 = (-localPoint.y - FrontLeftWheel.radius) / FrontLeftWheel.suspensionDistance;
+			travel0 = (-localPoint.y - FrontLeftWheel.radius) / FrontLeftWheel.suspensionDistance;
 		}
 		bool grounded1 = FrontRightWheel.GetGroundHit(out wheelHit);
 		if (grounded1)
 		{
 			Vector3 localPoint = FrontRightWheel.transform.InverseTransformPoint(wheelHit.point);
-			val1 = (-localPoint.y - FrontRightWheel.radius) / FrontRightWheel.suspensionDistance;
+			travel1 = (-localPoint.y - FrontRightWheel.radius) / FrontRightWheel.suspensionDistance;
 		}
 		bool grounded2 = BackLeftWheel.GetGroundHit(out wheelHit);
 		if (grounded2)
 		{
 			Vector3 localPoint = BackLeftWheel.transform.InverseTransformPoint(wheelHit.point);
-			val2 = (-localPoint.y - BackLeftWheel.radius) / BackLeftWheel.suspensionDistance;
+			travel2 = (-localPoint.y - BackLeftWheel.radius) / BackLeftWheel.suspensionDistance;
 		}
 		bool grounded3 = BackRightWheel.GetGroundHit(out wheelHit);
 		if (grounded3)
 		{
 			Vector3 localPoint = BackRightWheel.transform.InverseTransformPoint(wheelHit.point);
-			val3 = (-localPoint.y - BackRightWheel.radius) / BackRightWheel.suspensionDistance;
+			travel3 = (-localPoint.y - BackRightWheel.radius) / BackRightWheel.suspensionDistance;
 		}
 		
-		Vector3 newCOM = initialCOM + Vector3.right * (((val1 - val0) + (val3 - val2)) / 2.0f) * 10.0f;
+		Vector3 newCOM = initialCOM + Vector3.right * (((travel1 - travel0) + (travel3 - travel2)) / 2.0f) * 10.0f;
 		rigidbody.centerOfMass = newCOM;
 		Debug.DrawRay(transform.TransformPoint(newCOM),transform.forward * 2.0f, Color.magenta);
 
